@@ -22,10 +22,10 @@ namespace CV4.Data.DataProvider
             try
             {
                 security.Connect(Security.Database.MiConsultorio);
-                const string sql = "SELECT * FROM TBL_APPOINTMENTS;";
+                const string sql = "SELECT * FROM TBL_APPOINTMENT;";
                 var selectCommand = new FbCommand(sql, security.Connection) { CommandType = CommandType.Text };
                 var adapter = new FbDataAdapter(selectCommand);
-                adapter.Fill(dataSet, "dt_tbl_appoitnment");
+                adapter.Fill(dataSet, "dt_tbl_appointment");
             }
             finally
             {
@@ -125,7 +125,7 @@ namespace CV4.Data.DataProvider
             security.Connect(Security.Database.MiConsultorio);
             _dataSetAppointments = new DataSet();
             _adapterAppointments = new FbDataAdapter(sql, security.Connection);
-            _adapterAppointments.RowUpdated += new FbRowUpdatedEventHandler(AdapterRowUpdated);
+            _adapterAppointments.RowUpdated += new EventHandler<FbRowUpdatedEventArgs>(AdapterRowUpdated);
             _adapterAppointments.Fill(_dataSetAppointments, "dt_tbl_appointment");
             var cb = new FbCommandBuilder(_adapterAppointments);
             _adapterAppointments.InsertCommand = cb.GetInsertCommand();

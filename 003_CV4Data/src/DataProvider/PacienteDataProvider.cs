@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using FirebirdSql.Data.FirebirdClient;
 
 using CV4.Core.Entities;
-using CV4.Core.DataFilter;
 
 using CV4.Data.DataSets;
 

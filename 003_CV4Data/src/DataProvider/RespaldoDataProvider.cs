@@ -244,7 +244,7 @@ namespace CV4.Data.DataProvider
                 // IgnoreLimbo lets the backup skip limbo transactions instead of stopping on them.
                 backupSvc.Options = FirebirdSql.Data.Services.FbBackupFlags.IgnoreLimbo;
 
-                backupSvc.ServiceOutput += new FirebirdSql.Data.Services.ServiceOutputEventHandler(Security.ServiceOutput);
+                backupSvc.ServiceOutput += new EventHandler<FirebirdSql.Data.Services.ServiceOutputEventArgs>(Security.ServiceOutput);
 
                 backupSvc.Execute();
             }
@@ -287,7 +287,7 @@ namespace CV4.Data.DataProvider
                 // one if it is absent. The current data is lost once the restore starts.
                 restoreSvc.Options = FirebirdSql.Data.Services.FbRestoreFlags.Create | FirebirdSql.Data.Services.FbRestoreFlags.Replace;
 
-                restoreSvc.ServiceOutput += new FirebirdSql.Data.Services.ServiceOutputEventHandler(Security.ServiceOutput);
+                restoreSvc.ServiceOutput += new EventHandler<FirebirdSql.Data.Services.ServiceOutputEventArgs>(Security.ServiceOutput);
 
                 restoreSvc.Execute();
             }

@@ -131,21 +131,14 @@ namespace CV4.Data.DataProvider
                 FileEncryption fileEncryption = new FileEncryption();
                 sqlFileDecrypted = fileEncryption.DecryptFile(sqlFile);
 
-                FbScript script = new FbScript(sqlFileDecrypted.FullName);
+                FbScript script = FbScript.LoadFromFile(sqlFileDecrypted.FullName);
                 script.Parse();
 
                 var security = new Security();
                 security.Connect( Security.Database.MiConsultorio );
 
                 FbBatchExecution exec = new FbBatchExecution( security.Connection );
-                foreach ( string sql in script.Results )
-                {
-                    // Line breaks inside each statement are turned into spaces before the
-                    // statement is queued, so multi-line statements reach the batch as single
-                    // lines.
-                    var sqlToExecute = sql.Replace("\r\n", " ").Replace("\r", "").Replace("\n", " ");
-                    exec.SqlStatements.Add(sqlToExecute);
-                }
+                exec.AppendSqlStatements(script);
 
                 exec.Execute(true);
                 security.Disconnect();
