@@ -17,7 +17,7 @@ SCRIPT_DIR="$(cd "$(dirname "${BASH_SOURCE[0]}")" && pwd)"
 REPO_DIR="$(cd "$SCRIPT_DIR/.." && pwd)"
 SCHEMA="${SCHEMA:-$REPO_DIR/003_CV4Data/Database/schema.sql}"
 
-PACKAGES=(mono-complete xvfb firebird3.0-server firebird3.0-utils)
+PACKAGES=(mono-complete xvfb xauth firebird3.0-server firebird3.0-utils)
 FB_USER=firebird
 FB_PORT=3050
 FB_RUN=/var/run/firebird3.0
