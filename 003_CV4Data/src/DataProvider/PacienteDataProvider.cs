@@ -71,9 +71,7 @@ namespace CV4.Data.DataProvider
 
             if (!Convert.IsDBNull(row["CV3_PACIENTEID"]))
             {
-                // Converted to Int16, so a CV3_PACIENTEID above 32767 throws here and fails the
-                // whole row.
-                temp.Cv3PacienteId = System.Convert.ToInt16(row["CV3_PACIENTEID"]);
+                temp.Cv3PacienteId = System.Convert.ToInt32(row["CV3_PACIENTEID"]);
             }
 
             try
