@@ -109,6 +109,7 @@ namespace CV4.Data.DataProvider
             var command = new FbCommand(sql, security.Connection) { CommandType = CommandType.Text };
             command.Parameters.AddWithValue("@value", value ?? string.Empty);
             command.ExecuteNonQuery();
+            security.Disconnect();
 
             return true;
         }

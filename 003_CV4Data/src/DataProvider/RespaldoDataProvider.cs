@@ -117,9 +117,9 @@ namespace CV4.Data.DataProvider
                 WHERE       PKID                = @PKID;";
 
             string respaldoFile = Functions.RemoveSpecialCharacters(respaldo.Archivo);
-            // The date is sent as the text produced by ToFirebirdCompatible, not as a DateTime
-            // parameter.
-            string respaldoDay = respaldo.FechaRecomendada.ToFirebirdCompatible();
+            // The date is sent as a DateTime: the "MM-dd-yy" text of ToFirebirdCompatible was parsed
+            // back with the current culture (es-MX swaps day and month) and a two-digit year.
+            object respaldoDay = respaldo.FechaRecomendada;
             Security sec = new Security();
             sec.Connect(Security.Database.MiConsultorio);
 
@@ -274,6 +274,7 @@ namespace CV4.Data.DataProvider
                 string strConnectionString = sec.Connection.ConnectionString;
 
                 sec.Disconnect();
+                sec.CloseAllConnections();
 
                 restoreSvc.ConnectionString = strConnectionString;
 

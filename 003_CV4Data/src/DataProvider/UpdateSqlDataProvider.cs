@@ -140,8 +140,8 @@ namespace CV4.Data.DataProvider
                 FbBatchExecution exec = new FbBatchExecution( security.Connection );
                 exec.AppendSqlStatements(script);
 
-                exec.Execute(true);
-                security.Disconnect();
+                try { exec.Execute(true); }
+                finally { security.Disconnect(); }
 
                 this.MoveProcessedFile(sqlFile);
                 sqlFileDecrypted.Delete();
@@ -540,7 +540,7 @@ namespace CV4.Data.DataProvider
             int databaseVersion = this.GetDatabaseVersion();
 
             // 2. Get all sql update files
-            FileInfo[] files = this.GetFiles(string.Format("*.{0}", "sql"));
+            FileInfo[] files = this.GetFiles(string.Format("*.{0}", "cv4s"));
             foreach (var sqlFile in files)
             {
                 int fileVersion = this.FileVersion(sqlFile.Name);
@@ -840,7 +840,7 @@ namespace CV4.Data.DataProvider
                         GenericSingleton<LedgerDataProvider>.GetInstance().Save(led);
                     }
 
-                    var ledPaid = provider.Get(cargo.ConsultaId, total, cargo.FechaDeCargo,
+                    var ledPaid = provider.Get(cargo.ConsultaId, total, cargo.FechaDeCobro,
                         cargo.IsDeleted, cargo.Observaciones, cargo.PacienteId, cargo.FormaPagoId);
                     if (ledPaid.Id > 0)
                     {
