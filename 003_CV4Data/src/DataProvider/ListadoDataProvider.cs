@@ -77,6 +77,7 @@ namespace CV4.Data.DataProvider
             command.Parameters.AddWithValue("@value", value ?? string.Empty);
             command.Parameters.AddWithValue("@id", id);
             command.ExecuteNonQuery();
+            security.Disconnect();
 
             return true;
         }
@@ -130,6 +131,7 @@ namespace CV4.Data.DataProvider
             security.Connect(Security.Database.MiConsultorio);
             var command = new FbCommand(sql, security.Connection) { CommandType = CommandType.Text };
             command.ExecuteNonQuery();
+            security.Disconnect();
 
             return true;
         }

@@ -140,8 +140,14 @@ namespace CV4.Data.DataProvider
                 FbBatchExecution exec = new FbBatchExecution( security.Connection );
                 exec.AppendSqlStatements(script);
 
-                try { exec.Execute(true); }
-                finally { security.Disconnect(); }
+                try
+                {
+                    exec.Execute(true);
+                }
+                finally
+                {
+                    security.Disconnect();
+                }
 
                 this.MoveProcessedFile(sqlFile);
                 sqlFileDecrypted.Delete();
