@@ -22,6 +22,11 @@ namespace CV4.Tests
             finally { security.Disconnect(); }
         }
 
+        public static int Int(string sql, params object[] values)
+        {
+            return Convert.ToInt32(Sql(sql, values));
+        }
+
         public static int User(int tipo = 2)
         {
             return (int)Sql("INSERT INTO TBL_USUARIO (NOMBREDEUSUARIO, USUARIOTIPOID) VALUES (@p0, @p1) RETURNING USUARIOID;", "u" + Guid.NewGuid().ToString("N").Substring(0, 20), tipo);

@@ -46,7 +46,7 @@ namespace CV4.Tests
 
             Assert.True(_update.PerformUpdate(file));
 
-            Assert.Equal(7, Db.Int($"SELECT N FROM SP_{_tag}"));
+            Assert.Equal(7, TestData.Int($"SELECT N FROM SP_{_tag}"));
             Assert.Empty(Files(_update.UpdatePath));
             Assert.Equal(new[] { "4901.cv4s" }, Files(_update.UpdateProcessedPath));
             Assert.False(_update.CheckForUpdate());
@@ -68,17 +68,17 @@ namespace CV4.Tests
         private static int Attachments()
         {
             new Security().CloseAllConnections();
-            return Db.Int("SELECT COUNT(*) FROM MON$ATTACHMENTS WHERE MON$SYSTEM_FLAG = 0 AND MON$ATTACHMENT_ID <> CURRENT_CONNECTION");
+            return TestData.Int("SELECT COUNT(*) FROM MON$ATTACHMENTS WHERE MON$SYSTEM_FLAG = 0 AND MON$ATTACHMENT_ID <> CURRENT_CONNECTION");
         }
 
         [Fact]
         public void DatabaseVersion_IsStoredDottedAndReadBackAsNumber()
         {
             _update.SetDatabaseVersion("4014");
-            Assert.Equal("4.0.1.4", Db.Scalar("SELECT VALOR FROM TBL_CONFIG_CV WHERE CATEGORIAID = 1"));
+            Assert.Equal("4.0.1.4", TestData.Sql("SELECT VALOR FROM TBL_CONFIG_CV WHERE CATEGORIAID = 1"));
             Assert.Equal(4014, _update.GetDatabaseVersion());
 
-            Db.Scalar("UPDATE TBL_CONFIG_CV SET VALOR = '' WHERE CATEGORIAID = 1");
+            TestData.Sql("UPDATE TBL_CONFIG_CV SET VALOR = '' WHERE CATEGORIAID = 1");
             Assert.Equal(4000, _update.GetDatabaseVersion());
         }
 
@@ -89,7 +89,7 @@ namespace CV4.Tests
 
             _update.ProcessUpdateNoInterface();
 
-            Assert.Equal(0, Db.Int($"SELECT COUNT(*) FROM {_tag}"));
+            Assert.Equal(0, TestData.Int($"SELECT COUNT(*) FROM {_tag}"));
             Assert.Equal(new[] { "4903.cv4s" }, Files(_update.UpdateProcessedPath));
             Assert.Equal(4903, _update.GetDatabaseVersion());
         }
@@ -112,11 +112,11 @@ namespace CV4.Tests
 
                 var peso = pesos.Get(altura, "F", _tag);
                 Assert.Equal(new[] { 50.5m, maximo }, new[] { peso.Minimo, peso.Maximo });
-                Assert.Equal(1, Db.Int("SELECT COUNT(*) FROM TBL_PESO_IDEAL WHERE TALLA = @p0", _tag));
+                Assert.Equal(1, TestData.Int("SELECT COUNT(*) FROM TBL_PESO_IDEAL WHERE TALLA = @p0", _tag));
                 Assert.Empty(Files(_update.UpdatePath));
                 Assert.Equal(new[] { "peso_ideal.cv4t" }, Files(_update.UpdateProcessedPath));
                 foreach (var concepto in conceptos)
-                    Assert.Equal(1, Db.Int("SELECT COUNT(*) FROM LK_CARGO_CONCEPTO WHERE DESCRIPCION = @p0", concepto));
+                    Assert.Equal(1, TestData.Int("SELECT COUNT(*) FROM LK_CARGO_CONCEPTO WHERE DESCRIPCION = @p0", concepto));
             }
             Assert.Equal(attachments, Attachments());
         }
