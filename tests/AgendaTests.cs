@@ -3,6 +3,7 @@ using System.Data;
 using System.Linq;
 using CV4.Core.Entities;
 using CV4.Data.DataProvider;
+using CV4.Data.Model;
 using Xunit;
 
 namespace CV4.Tests
@@ -20,6 +21,13 @@ namespace CV4.Tests
         private static int Appointment(int usuarioId, int? pacienteId = null)
         {
             return (int)TestData.Sql("INSERT INTO TBL_APPOINTMENT (USUARIOID, PACIENTEID, SUBJECT) VALUES (@p0, @p1, 'cita') RETURNING APPOINTMENTID;", usuarioId, pacienteId);
+        }
+
+        /// <summary>The appointments' ids; the adapter's connection, held for updates, is closed.</summary>
+        private static int[] Ids(DataSetAdapter data)
+        {
+            data.Adapter.SelectCommand.Connection.Close();
+            return Ids(data.DataSet.Tables["dt_tbl_appointment"], "APPOINTMENTID");
         }
 
         private static int[] Ids(DataTable table, string column)
@@ -40,6 +48,7 @@ namespace CV4.Tests
             row["ENDDATE"] = new DateTime(2025, 2, 3, 9, 30, 0);
             table.Rows.Add(row);
             data.Adapter.Update(data.DataSet, "dt_tbl_appointment");
+            data.Adapter.SelectCommand.Connection.Close();
 
             Assert.Equal(Gen("TBL_APPOINTMENT_ID_GEN"), (int)row["APPOINTMENTID"]);
             Assert.Equal("Revision", TestData.Sql("SELECT SUBJECT FROM TBL_APPOINTMENT WHERE APPOINTMENTID = @p0;", row["APPOINTMENTID"]));
@@ -57,8 +66,8 @@ namespace CV4.Tests
             int a1 = Appointment(a.Id), a2 = Appointment(a.Id, TestData.Paciente(a).Id), a3 = Appointment(a.Id, gone.Id);
             int b1 = Appointment(b.Id), r1 = Appointment(recepcionista.Id);
 
-            Assert.Equal(new[] { a1, a2 }, Ids(_agenda.LoadAppointments(a, null, 0).DataSet.Tables["dt_tbl_appointment"], "APPOINTMENTID").OrderBy(i => i));
-            Assert.Equal(new[] { b1, r1 }, Ids(_agenda.LoadAppointments(null, recepcionista, 0).DataSet.Tables["dt_tbl_appointment"], "APPOINTMENTID").OrderBy(i => i));
+            Assert.Equal(new[] { a1, a2 }, Ids(_agenda.LoadAppointments(a, null, 0)).OrderBy(i => i));
+            Assert.Equal(new[] { b1, r1 }, Ids(_agenda.LoadAppointments(null, recepcionista, 0)).OrderBy(i => i));
             Assert.Contains(a3, Ids(_agenda.GetAppointments().dt_tbl_appointment, "APPOINTMENTID"));
         }
 

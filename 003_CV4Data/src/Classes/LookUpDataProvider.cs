@@ -37,6 +37,7 @@ namespace CV4.Data.Classes
                     objSecurity.Disconnect();
                 }
             }
+            objSecurity.Disconnect();
             return tipoDeSangreId;
         }
 
@@ -79,6 +80,7 @@ namespace CV4.Data.Classes
                     objSecurity.Disconnect();
                 }
             }
+            objSecurity.Disconnect();
             return alcoholismoId;
         }
         public static int Cv3GetTabaquismoId(int cv3TabaquismoId)
@@ -122,6 +124,7 @@ namespace CV4.Data.Classes
                     objSecurity.Disconnect();
                 }
             }
+            objSecurity.Disconnect();
             return tabaquismoId;
         }
 
