@@ -65,7 +65,7 @@ namespace CV4.Services
         public override string GetDefaultPath()
         {
             var security = new SecurityService();
-            return security.GetApplicationPath(Data.Security.WorkMode.Normal) + Data.Security.RespaldoPath;            
+            return security.GetApplicationPath(Data.Security.WorkMode.Local) + Data.Security.RespaldoPath;            
         }
 
         /// <summary>
@@ -130,7 +130,7 @@ namespace CV4.Services
             // DirectoriesToBackUp is a comma-separated list of folders under the normal-mode
             // application path. Each existing folder is deleted with its contents.
             var directoryArray = directories.Split(',');
-            var directoryMaster = security.GetApplicationPath(Data.Security.WorkMode.Normal);
+            var directoryMaster = security.GetApplicationPath(Data.Security.WorkMode.Local);
 
             foreach (var current in directoryArray)
             {

@@ -44,8 +44,23 @@ namespace CV4.Data.DataProvider
 
         public override IList<Ledger> Get()
         {
+            return List("SELECT * FROM TBL_LEDGER WHERE ISDELETED = 0 ORDER BY FECHA, LEDGERID;");
+        }
+
+        public IList<Ledger> GetByPacienteId(int pacienteId)
+        {
+            return List("SELECT * FROM TBL_LEDGER WHERE PACIENTEID = @Id AND ISDELETED = 0 ORDER BY FECHA, LEDGERID;", Parameter("@Id", pacienteId));
+        }
+
+        public IList<Ledger> GetByConsultaId(int consultaId)
+        {
+            return List("SELECT * FROM TBL_LEDGER WHERE CONSULTAID = @Id AND ISDELETED = 0 ORDER BY FECHA, LEDGERID;", Parameter("@Id", consultaId));
+        }
+
+        private IList<Ledger> List(string sql, params FbParameter[] parameters)
+        {
             var list = new List<Ledger>();
-            foreach (DataRow row in Query("SELECT * FROM TBL_LEDGER WHERE ISDELETED = 0 ORDER BY FECHA, LEDGERID;").Rows)
+            foreach (DataRow row in Query(sql, parameters).Rows)
             {
                 list.Add(Get(row));
             }

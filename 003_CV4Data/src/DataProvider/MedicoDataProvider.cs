@@ -46,8 +46,73 @@ namespace CV4.Data.DataProvider
 
         public override IList<Medico> Get()
         {
+            return List(Select + "WHERE M.ISDELETED = 0 ORDER BY M.MEDICOID;");
+        }
+
+        /// <summary>
+        /// The doctor whose login user has this id, or null.
+        /// </summary>
+        public Medico GetByUsuarioId(int usuarioId)
+        {
+            var table = Query(Select + "WHERE M.USUARIOID = @UsuarioId AND M.ISDELETED = 0;", Parameter("@UsuarioId", usuarioId));
+            return table.Rows.Count > 0 ? Get(table.Rows[0]) : null;
+        }
+
+        /// <summary>
+        /// The other doctors whose patients this doctor may see (TBL_PACIENTE_ACCESO of the
+        /// doctor's user).
+        /// </summary>
+        public IList<Medico> GetMedicoAcceso(int medicoId)
+        {
+            return List(Select + "WHERE M.ISDELETED = 0 AND M.MEDICOID IN (" + Granted + ") ORDER BY M.NOMBRE, M.APELLIDO;", Parameter("@MedicoId", medicoId));
+        }
+
+        /// <summary>
+        /// The other doctors whose patients this doctor may not see.
+        /// </summary>
+        public IList<Medico> GetMedicoNoAcceso(int medicoId)
+        {
+            return List(Select + "WHERE M.ISDELETED = 0 AND M.MEDICOID <> @MedicoId AND M.MEDICOID NOT IN (" + Granted + ") ORDER BY M.NOMBRE, M.APELLIDO;",
+                Parameter("@MedicoId", medicoId));
+        }
+
+        /// <summary>
+        /// Takes from this doctor every grant to see another doctor's patients.
+        /// </summary>
+        public void DeleteMedicoAccessAll(int medicoId)
+        {
+            Execute("DELETE FROM TBL_PACIENTE_ACCESO WHERE USUARIOID = (SELECT USUARIOID FROM TBL_MEDICO WHERE MEDICOID = @MedicoId);", Parameter("@MedicoId", medicoId));
+        }
+
+        /// <summary>
+        /// The receptionists who may see this doctor's patients: RECEPCIONISTAID, USUARIOID,
+        /// NOMBREDEUSUARIO and RECEPCIONISTA, the full name.
+        /// </summary>
+        public DataSet GetRecepcionistaLista(int medicoId)
+        {
+            return GetDataSet(@"SELECT R.RECEPCIONISTAID, R.USUARIOID, U.NOMBREDEUSUARIO,
+                                       TRIM(R.NOMBRE || ' ' || R.APELLIDO || ' ' || COALESCE(R.SEGUNDOAPELLIDO, '')) AS RECEPCIONISTA
+                                FROM TBL_RECEPCIONISTA R INNER JOIN TBL_USUARIO U ON U.USUARIOID = R.USUARIOID
+                                INNER JOIN TBL_PACIENTE_ACCESO A ON A.USUARIOID = R.USUARIOID AND A.ISDELETED = 0
+                                WHERE A.MEDICOID = @MedicoId AND R.ISDELETED = 0 ORDER BY R.NOMBRE, R.APELLIDO;",
+                new List<FirebirdSql.Data.FirebirdClient.FbParameter> { Parameter("@MedicoId", medicoId) });
+        }
+
+        /// <summary>
+        /// The number of the doctor's patients (not deleted).
+        /// </summary>
+        public int GetnumeroDePacientes(int medicoId)
+        {
+            return ToInt(Execute("SELECT COUNT(*) FROM TBL_PACIENTE WHERE MEDICOID = @MedicoId AND ISDELETED = 0;", Parameter("@MedicoId", medicoId)));
+        }
+
+        private const string Granted = @"SELECT A.MEDICOID FROM TBL_PACIENTE_ACCESO A INNER JOIN TBL_MEDICO D ON D.USUARIOID = A.USUARIOID
+                                         WHERE D.MEDICOID = @MedicoId AND A.ISDELETED = 0";
+
+        private IList<Medico> List(string sql, params FirebirdSql.Data.FirebirdClient.FbParameter[] parameters)
+        {
             var list = new List<Medico>();
-            foreach (DataRow row in Query(Select + "WHERE M.ISDELETED = 0 ORDER BY M.MEDICOID;").Rows)
+            foreach (DataRow row in Query(sql, parameters).Rows)
             {
                 list.Add(Get(row));
             }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using InteractiveStudios.QlmLicenseLib;
+using CV4.Core;
 
 namespace CV4.Core.Entities
 {
@@ -172,5 +173,78 @@ namespace CV4.Core.Entities
     {
         public int UsuarioId { get; set; }
         public int MedicoId { get; set; }
+    }
+
+    /// <summary>
+    /// The kinds of entry in the activity log (TBL_LOG.CATEGORIAID).
+    /// </summary>
+    public class LogCategoria
+    {
+        public enum CategoriaEnum
+        {
+            Login = 1
+        }
+    }
+
+    /// <summary>
+    /// A visit (TBL_CONSULTA): its date, reason and vital signs.
+    /// </summary>
+    public class Consulta : BaseEntity
+    {
+        public int PacienteId { get; set; }
+        public int MedicoId { get; set; }
+        public DateTime FechaDeConsulta { get; set; }
+        public string Motivo { get; set; }
+        public decimal Peso { get; set; }
+        public decimal Talla { get; set; }
+        public decimal Temperatura { get; set; }
+        public int FrecuenciaCardiaca { get; set; }
+        public int FrecuenciaRespiratoria { get; set; }
+        public int PresionSistolica { get; set; }
+        public int PresionDiastolica { get; set; }
+    }
+
+    /// <summary>
+    /// A vaccine given in a visit (TBL_CONSULTA_VACUNA).
+    /// </summary>
+    public class ConsultaVacuna : BaseEntity
+    {
+        public int ConsultaId { get; set; }
+        public string Vacuna { get; set; }
+        public string Dosis { get; set; }
+    }
+
+    /// <summary>
+    /// The rows of the payment lists: LK_FORMA_PAGO, LK_CARGO_CONCEPTO and LK_PARAMETRO.
+    /// </summary>
+    public class FormaDePago : BaseEntity
+    {
+        public string Descripcion { get; set; }
+    }
+
+    public class CargoConcepto : BaseEntity
+    {
+        public string Descripcion { get; set; }
+    }
+
+    public class CargoCategoria : BaseEntity
+    {
+        public string Descripcion { get; set; }
+    }
+
+    /// <summary>
+    /// A setting of the program (TBL_CONFIG_CV) and a setting of one user (TBL_CONFIG_USUARIO).
+    /// </summary>
+    public class ConfiguracionCv : BaseEntity
+    {
+        public ConfigCvCategoria Categoria { get; set; }
+        public string Valor { get; set; }
+    }
+
+    public class ConfiguracionUsuario : BaseEntity
+    {
+        public int UsuarioId { get; set; }
+        public ConfigUsuarioCategoria Categoria { get; set; }
+        public string Valor { get; set; }
     }
 }

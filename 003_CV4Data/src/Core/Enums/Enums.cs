@@ -25,3 +25,25 @@ namespace CV4.Core.Enums
         Recepcionista = 2
     }
 }
+
+namespace CV4.Core.Enums
+{
+    public class AccessControlModule
+    {
+        /// <summary>
+        /// The parts of a patient's record that a receptionist may be granted
+        /// (TBL_MODULO_ACCESO.MODULOID).
+        /// </summary>
+        public enum AccessControlModulesEnum
+        {
+            ExpedienteInformacionPersonalEdit = 1,
+            ExpedienteAntecedentesEdit = 2,
+            ExpedienteInterrogatorioEdit = 3,
+            ExpedienteExploracionFisicaEdit = 4,
+            ExpedienteAlergiasEdit = 5,
+            ExpedienteConsultasEdit = 6,
+            DeletePaciente = 7,
+            ExpedienteIncapacidadEdit = 8
+        }
+    }
+}
