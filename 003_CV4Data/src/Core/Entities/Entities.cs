@@ -247,4 +247,14 @@ namespace CV4.Core.Entities
         public ConfigUsuarioCategoria Categoria { get; set; }
         public string Valor { get; set; }
     }
+
+    /// <summary>
+    /// A blood pressure limit (TBL_PRESION_ARTERIAL): "alto" or "bajo".
+    /// </summary>
+    public class PresionArterial
+    {
+        public string Nivel { get; set; }
+        public int Sistolica { get; set; }
+        public int Diastolica { get; set; }
+    }
 }
