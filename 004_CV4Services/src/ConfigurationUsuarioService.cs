@@ -1,4 +1,4 @@
-using CV4.Core;
+using CV4.Core.Entities;
 using CV4.Core.Entities;
 using CV4.Data.DataProvider;
 

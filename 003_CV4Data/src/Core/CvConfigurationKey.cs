@@ -25,21 +25,4 @@ namespace CV4.Core
         Z001_LicensingKey,
         ActivationKey
     }
-
-    /// <summary>
-    /// Categories of TBL_CONFIG_CV (CATEGORIAID).
-    /// </summary>
-    public enum ConfigCvCategoria
-    {
-        VersionBaseDeDatos = 1,
-        Agenda = 2
-    }
-
-    /// <summary>
-    /// Categories of TBL_CONFIG_USUARIO (CATEGORIAID).
-    /// </summary>
-    public enum ConfigUsuarioCategoria
-    {
-        Expediente = 1
-    }
 }

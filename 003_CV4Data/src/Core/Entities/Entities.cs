@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using InteractiveStudios.QlmLicenseLib;
-using CV4.Core;
 
 namespace CV4.Core.Entities
 {
@@ -230,6 +229,23 @@ namespace CV4.Core.Entities
     public class CargoCategoria : BaseEntity
     {
         public string Descripcion { get; set; }
+    }
+
+    /// <summary>
+    /// Categories of TBL_CONFIG_CV (CATEGORIAID).
+    /// </summary>
+    public enum ConfigCvCategoria
+    {
+        VersionBaseDeDatos = 1,
+        Agenda = 2
+    }
+
+    /// <summary>
+    /// Categories of TBL_CONFIG_USUARIO (CATEGORIAID).
+    /// </summary>
+    public enum ConfigUsuarioCategoria
+    {
+        Expediente = 1
     }
 
     /// <summary>
