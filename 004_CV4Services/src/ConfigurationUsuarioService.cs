@@ -1,5 +1,4 @@
 using CV4.Core.Entities;
-using CV4.Core.Entities;
 using CV4.Data.DataProvider;
 
 namespace CV4.Services

@@ -1,5 +1,4 @@
 using CV4.Core.Entities;
-using CV4.Core.Entities;
 using static CV4.Data.DataProvider.DbHelper;
 
 namespace CV4.Data.DataProvider
