@@ -247,4 +247,18 @@ namespace CV4.Core.Entities
         public ConfigUsuarioCategoria Categoria { get; set; }
         public string Valor { get; set; }
     }
+
+    /// <summary>
+    /// A report (TBL_REPORTE) and the category it is listed under (TBL_REPORTE_CATEGORIA).
+    /// </summary>
+    public class Reporte : BaseEntity
+    {
+        public string Nombre { get; set; }
+        public ReporteCategoria Categoria { get; set; }
+    }
+
+    public class ReporteCategoria : BaseEntity
+    {
+        public string Nombre { get; set; }
+    }
 }
