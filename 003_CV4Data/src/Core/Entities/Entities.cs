@@ -273,4 +273,18 @@ namespace CV4.Core.Entities
         public int Sistolica { get; set; }
         public int Diastolica { get; set; }
     }
+
+    /// <summary>
+    /// A report (TBL_REPORTE) and the category it is listed under (TBL_REPORTE_CATEGORIA).
+    /// </summary>
+    public class Reporte : BaseEntity
+    {
+        public string Nombre { get; set; }
+        public ReporteCategoria Categoria { get; set; }
+    }
+
+    public class ReporteCategoria : BaseEntity
+    {
+        public string Nombre { get; set; }
+    }
 }
