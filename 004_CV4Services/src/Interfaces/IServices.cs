@@ -83,7 +83,7 @@ namespace CV4.Services.Interfaces
         /// </summary>
         public string DirectoriesToBackUp
         {
-            get { return "Data,Fotos"; }
+            get { return "Fotos,Templates"; }
         }
 
         public abstract bool BackUpDatabase(string fileName);
