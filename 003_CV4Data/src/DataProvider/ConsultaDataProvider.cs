@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using CV4.Core.Entities;
 using FirebirdSql.Data.FirebirdClient;
 using static CV4.Data.DataProvider.DbHelper;
@@ -38,8 +39,7 @@ namespace CV4.Data.DataProvider
         /// </summary>
         public override Consulta Get(int id)
         {
-            var list = List("SELECT * FROM TBL_CONSULTA WHERE CONSULTAID = @Id AND ISDELETED = 0;", Parameter("@Id", id));
-            return list.Count > 0 ? list[0] : null;
+            return List("SELECT * FROM TBL_CONSULTA WHERE CONSULTAID = @Id AND ISDELETED = 0;", Parameter("@Id", id)).FirstOrDefault();
         }
 
         public override IList<Consulta> Get()
@@ -90,17 +90,6 @@ namespace CV4.Data.DataProvider
         private static decimal ToDecimal(object value)
         {
             return Convert.IsDBNull(value) ? 0 : Convert.ToDecimal(value);
-        }
-
-        private IList<Consulta> List(string sql, params FbParameter[] parameters)
-        {
-            var list = new List<Consulta>();
-            foreach (DataRow row in Query(sql, parameters).Rows)
-            {
-                list.Add(Get(row));
-            }
-
-            return list;
         }
 
         private static FbParameter[] Parameters(Consulta consulta)

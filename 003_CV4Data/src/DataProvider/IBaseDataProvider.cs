@@ -44,6 +44,20 @@ namespace CV4.Data.DataProvider
 
         public abstract T Add(T entity);
 
+        /// <summary>
+        /// The entities of the rows that a parameterized query returns.
+        /// </summary>
+        protected List<T> List(string sql, params FbParameter[] parameters)
+        {
+            var list = new List<T>();
+            foreach (DataRow row in DbHelper.Query(sql, parameters).Rows)
+            {
+                list.Add(Get(row));
+            }
+
+            return list;
+        }
+
         public DataSet GetDataSet(string sql)
         {
             var securityParameters = new List<FbParameter>();

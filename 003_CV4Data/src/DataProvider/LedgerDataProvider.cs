@@ -57,17 +57,6 @@ namespace CV4.Data.DataProvider
             return List("SELECT * FROM TBL_LEDGER WHERE CONSULTAID = @Id AND ISDELETED = 0 ORDER BY FECHA, LEDGERID;", Parameter("@Id", consultaId));
         }
 
-        private IList<Ledger> List(string sql, params FbParameter[] parameters)
-        {
-            var list = new List<Ledger>();
-            foreach (DataRow row in Query(sql, parameters).Rows)
-            {
-                list.Add(Get(row));
-            }
-
-            return list;
-        }
-
         /// <summary>
         /// The debit movement with these values, or an empty Ledger (Id 0).
         /// </summary>

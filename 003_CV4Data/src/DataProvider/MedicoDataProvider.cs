@@ -109,17 +109,6 @@ namespace CV4.Data.DataProvider
         private const string Granted = @"SELECT A.MEDICOID FROM TBL_PACIENTE_ACCESO A INNER JOIN TBL_MEDICO D ON D.USUARIOID = A.USUARIOID
                                          WHERE D.MEDICOID = @MedicoId AND A.ISDELETED = 0";
 
-        private IList<Medico> List(string sql, params FirebirdSql.Data.FirebirdClient.FbParameter[] parameters)
-        {
-            var list = new List<Medico>();
-            foreach (DataRow row in Query(sql, parameters).Rows)
-            {
-                list.Add(Get(row));
-            }
-
-            return list;
-        }
-
         /// <summary>
         /// Writes the doctor's own row; its user is saved through the users. A doctor with
         /// MedicoId 0 has no row and is returned unchanged.

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using CV4.Core.Entities;
 using CV4.Core.Enums;
 using FirebirdSql.Data.FirebirdClient;
@@ -37,23 +38,17 @@ namespace CV4.Data.DataProvider
 
         public override Recepcionista Get(int id)
         {
-            return First(Select + "WHERE R.RECEPCIONISTAID = @Id AND R.ISDELETED = 0;", Parameter("@Id", id));
+            return List(Select + "WHERE R.RECEPCIONISTAID = @Id AND R.ISDELETED = 0;", Parameter("@Id", id)).FirstOrDefault();
         }
 
         public Recepcionista GetByUsuarioId(int usuarioId)
         {
-            return First(Select + "WHERE R.USUARIOID = @Id AND R.ISDELETED = 0;", Parameter("@Id", usuarioId));
+            return List(Select + "WHERE R.USUARIOID = @Id AND R.ISDELETED = 0;", Parameter("@Id", usuarioId)).FirstOrDefault();
         }
 
         public override IList<Recepcionista> Get()
         {
-            var list = new List<Recepcionista>();
-            foreach (DataRow row in Query(Select + "WHERE R.ISDELETED = 0 ORDER BY R.RECEPCIONISTAID;").Rows)
-            {
-                list.Add(Get(row));
-            }
-
-            return list;
+            return List(Select + "WHERE R.ISDELETED = 0 ORDER BY R.RECEPCIONISTAID;");
         }
 
         /// <summary>
@@ -96,12 +91,6 @@ namespace CV4.Data.DataProvider
             recepcionista.RecepcionistaId = (int)Execute(@"INSERT INTO TBL_RECEPCIONISTA (USUARIOID, NOMBRE, APELLIDO, SEGUNDOAPELLIDO, ISDELETED)
                 VALUES (@UsuarioId, @Nombre, @Apellido, @SegundoApellido, @IsDeleted) RETURNING RECEPCIONISTAID;", Parameters(recepcionista));
             return recepcionista;
-        }
-
-        private Recepcionista First(string sql, params FbParameter[] parameters)
-        {
-            var table = Query(sql, parameters);
-            return table.Rows.Count > 0 ? Get(table.Rows[0]) : null;
         }
 
         private static FbParameter[] Parameters(Recepcionista recepcionista)

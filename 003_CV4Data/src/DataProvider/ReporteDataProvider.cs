@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using CV4.Core.Entities;
 using CV4.Data.DataSets;
 using FirebirdSql.Data.FirebirdClient;
@@ -33,8 +34,7 @@ namespace CV4.Data.DataProvider
         /// </summary>
         public override Reporte Get(int id)
         {
-            var list = List(Select + "WHERE R.REPORTEID = @Id AND R.ISDELETED = 0;", Parameter("@Id", id));
-            return list.Count > 0 ? list[0] : null;
+            return List(Select + "WHERE R.REPORTEID = @Id AND R.ISDELETED = 0;", Parameter("@Id", id)).FirstOrDefault();
         }
 
         public override IList<Reporte> Get()
@@ -130,17 +130,6 @@ namespace CV4.Data.DataProvider
                 FROM TBL_PACIENTE P LEFT JOIN TBL_MEDICO M ON M.MEDICOID = P.MEDICOID WHERE P.PACIENTEID = @Id AND P.ISDELETED = 0;",
                 Parameter("@Id", pacienteId)));
             return ds;
-        }
-
-        private IList<Reporte> List(string sql, params FbParameter[] parameters)
-        {
-            var list = new List<Reporte>();
-            foreach (DataRow row in Query(sql, parameters).Rows)
-            {
-                list.Add(Get(row));
-            }
-
-            return list;
         }
 
         private static FbParameter[] Parameters(Reporte reporte)

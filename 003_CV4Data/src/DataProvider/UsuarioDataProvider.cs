@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using CV4.Core.Entities;
 using CV4.Core.Enums;
 using FirebirdSql.Data.FirebirdClient;
@@ -29,7 +30,7 @@ namespace CV4.Data.DataProvider
 
         public override Usuario Get(int id)
         {
-            return First("SELECT FIRST 1 * FROM TBL_USUARIO WHERE USUARIOID = @Id AND ISDELETED = 0;", Parameter("@Id", id));
+            return List("SELECT FIRST 1 * FROM TBL_USUARIO WHERE USUARIOID = @Id AND ISDELETED = 0;", Parameter("@Id", id)).FirstOrDefault();
         }
 
         public override IList<Usuario> Get()
@@ -47,8 +48,8 @@ namespace CV4.Data.DataProvider
         /// </summary>
         public Usuario Get(string nombreDeUsuario, string contrasena)
         {
-            return First("SELECT FIRST 1 * FROM TBL_USUARIO WHERE NOMBREDEUSUARIO = @Nombre AND CONTRASENA = @Contrasena AND ISDELETED = 0;",
-                Parameter("@Nombre", nombreDeUsuario), Parameter("@Contrasena", contrasena));
+            return List("SELECT FIRST 1 * FROM TBL_USUARIO WHERE NOMBREDEUSUARIO = @Nombre AND CONTRASENA = @Contrasena AND ISDELETED = 0;",
+                Parameter("@Nombre", nombreDeUsuario), Parameter("@Contrasena", contrasena)).FirstOrDefault();
         }
 
         /// <summary>
@@ -106,23 +107,6 @@ namespace CV4.Data.DataProvider
         public DataSet GetUserTipoList()
         {
             return GetDataSet("SELECT USUARIOTIPOID, DESCRIPCION FROM LK_USUARIO_TIPO ORDER BY USUARIOTIPOID;");
-        }
-
-        private Usuario First(string sql, params FbParameter[] parameters)
-        {
-            var table = Query(sql, parameters);
-            return table.Rows.Count > 0 ? Get(table.Rows[0]) : null;
-        }
-
-        private IList<Usuario> List(string sql, params FbParameter[] parameters)
-        {
-            var list = new List<Usuario>();
-            foreach (DataRow row in Query(sql, parameters).Rows)
-            {
-                list.Add(Get(row));
-            }
-
-            return list;
         }
 
         private static FbParameter[] Parameters(Usuario usuario)
