@@ -1,5 +1,5 @@
 using System.Windows.Forms;
-using CV4.Data.Security;
+using CV4.Data;
 using CV4.Services;
 using DevExpress.XtraEditors;
 
@@ -45,7 +45,7 @@ namespace CV4.Interface.Classes
         public void ConfigurationManagerOpen()
         {
             SecurityService srv = new SecurityService();
-            string path = srv.GetApplicationPath(WorkMode.Client) + "\\Configuracion.exe";
+            string path = srv.GetApplicationPath(Security.WorkMode.Local) + "\\Configuracion.exe";
             // The configuration tool lives beside the client build, so the client folder name in
             // the path is swapped for the manager folder name.
             path = path.Replace("CV4.Interface", "CV4.Manager");

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace CV4.Core.Entities
 {
@@ -43,6 +44,14 @@ namespace CV4.Core.Entities
         public int Cv3PacienteId { get; set; }
         public HistoriaBasica HistoriaBasica { get; set; }
         public List<Incapacidad> Incapacidades { get; set; }
+
+        /// <summary>
+        /// The name and the surnames, as the search list's NOMBREAPELLIDOS.
+        /// </summary>
+        public string NombreApellido
+        {
+            get { return string.Join(" ", new[] { Nombre, Apellido, SegundoApellido }.Where(s => !string.IsNullOrWhiteSpace(s)).Select(s => s.Trim())); }
+        }
     }
 
     /// <summary>
