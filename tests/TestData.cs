@@ -32,6 +32,27 @@ namespace CV4.Tests
             return (int)Sql("INSERT INTO TBL_USUARIO (NOMBREDEUSUARIO, USUARIOTIPOID) VALUES (@p0, @p1) RETURNING USUARIOID;", "u" + Guid.NewGuid().ToString("N").Substring(0, 20), tipo);
         }
 
+        /// <summary>A user who can log in with the password "clave".</summary>
+        public static string Login(int usuarioId)
+        {
+            Sql("UPDATE TBL_USUARIO SET CONTRASENA = 'clave' WHERE USUARIOID = @p0;", usuarioId);
+            return (string)Sql("SELECT NOMBREDEUSUARIO FROM TBL_USUARIO WHERE USUARIOID = @p0;", usuarioId);
+        }
+
+        /// <summary>A receptionist who may see these doctors' patients, with access to these modules.</summary>
+        public static Recepcionista Recepcionista(int[] medicoIds, params int[] modulos)
+        {
+            var usuarioId = User(2);
+            Sql("INSERT INTO TBL_RECEPCIONISTA (USUARIOID, NOMBRE, APELLIDO) VALUES (@p0, 'Rosa', 'Paz');", usuarioId);
+            foreach (var medicoId in medicoIds)
+            {
+                Sql("INSERT INTO TBL_PACIENTE_ACCESO (USUARIOID, MEDICOID) VALUES (@p0, @p1);", usuarioId, medicoId);
+                foreach (var modulo in modulos)
+                    Sql("INSERT INTO TBL_MODULO_ACCESO (USUARIOID, MEDICOID, MODULOID, ISDELETED) VALUES (@p0, @p1, @p2, 0);", usuarioId, medicoId, modulo);
+            }
+            return new RecepcionistaDataProvider().GetByUsuarioId(usuarioId);
+        }
+
         public static Medico Medico(int consultorioId = 1)
         {
             return new MedicoDataProvider().Add(new Medico { Id = User(1), ConsultorioId = consultorioId, Nombre = "Gregorio", Apellido = "Casa" });

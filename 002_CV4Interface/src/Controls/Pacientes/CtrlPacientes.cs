@@ -116,7 +116,8 @@ namespace CV4.Interface.Controls.Pacientes
             if (pic_Foto.Image != null) pic_Foto.Image.Dispose();
             pic_Foto.Image = null;
             if (fileName == string.Empty) return;
-            using (var image = Image.FromFile(fileName))
+            using (var stream = File.OpenRead(fileName))
+            using (var image = Image.FromStream(stream))
                 pic_Foto.Image = new Bitmap(image);
         }
 
