@@ -49,7 +49,7 @@ namespace CV4.Tests
             {
                 Ui.Run(() => Ui.Program("Main"), form =>
                 {
-                    if (!(form is FrmActivacion)) return form is FrmSplashScreen;
+                    if (!(form is FrmActivacion)) return false;
                     Ui.Get<TextEdit>(form, "txt_Clave").Text = "AAAAA-BBBBB";
                     Ui.Call(form, "BtnActivarClick");
                     return form.DialogResult != DialogResult.None;
@@ -63,9 +63,9 @@ namespace CV4.Tests
 
             Assert.Equal(new[] { "Cargando...", "Configurando Tema...", "Verificando connectividad...", "Inicializando sistema...",
                                  "Configurando licencia...", "Actualizando el sistema..." }, statuses);
-            Assert.Equal(new[] { "FrmSplashScreen", "FrmActivacion" }, Ui.Opened.Take(2));
-            Assert.StartsWith("No se pudo activar la licencia.", Ui.Opened[2]);
-            Assert.Equal(3, Ui.Opened.Count);
+            Assert.Equal("FrmActivacion", Ui.Opened[0]);
+            Assert.StartsWith("No se pudo activar la licencia.", Ui.Opened[1]);
+            Assert.Equal(2, Ui.Opened.Count);
             Assert.Equal("AAAAA-BBBBB", CvConfigurationManager.Get(CvConfigurationKey.ActivationKey));
             Assert.Equal(ActivacionDataProvider.DemoKey, CvConfigurationManager.Get(CvConfigurationKey.Z001_LicensingKey));
         }
@@ -101,6 +101,7 @@ namespace CV4.Tests
         {
             var update = new UpdateSqlDataProvider();
             var table = "T" + new Random().Next(100000, 999999);
+            CvConfigurationManager.Set(CvConfigurationKey.Z001_LicensingKey, ActivacionDataProvider.DemoKey);
             Directory.CreateDirectory(update.UpdateProcessedPath);
             try
             {

@@ -1,6 +1,8 @@
 using System;
 using System.ComponentModel;
 using System.Data;
+using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using CV4.Core;
@@ -37,7 +39,8 @@ namespace CV4.Tests
             service.Remove(service.Get(paciente.Id));
             Assert.False(File.Exists(Path.Combine(folder, fileName)));
             Assert.Equal(0, service.Get(paciente.Id).Id);
-            Assert.Equal(string.Empty, service.GetPictureFullPath("missing.jpg"));
+            if (!File.Exists(folder + "Foto_NotFound.jpg")) new Bitmap(1, 1).Save(folder + "Foto_NotFound.jpg", ImageFormat.Jpeg);
+            Assert.Equal(folder + "Foto_NotFound.jpg", service.GetPictureFullPath("missing.jpg"));
 
             var other = TestData.Paciente(TestData.Medico());
             service.SavePictureDatabase(other.Id, "gone.jpg");

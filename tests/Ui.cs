@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -11,8 +12,8 @@ namespace CV4.Tests
 {
     /// <summary>
     /// Drives the Consultorio program's forms as a user would, without waiting for one: private
-    /// handlers are called by name, and every window that opens is handed, on its own thread, to
-    /// a callback (by default closed with Cancel, a message box too). Each run has its own UI thread.
+    /// handlers are called by name, and every window that opens on the UI thread is handed to
+    /// a callback (by default closed with Cancel, a message box too).
     /// </summary>
     internal static class Ui
     {
@@ -21,43 +22,62 @@ namespace CV4.Tests
         /// <summary>The windows that opened during the last Run, by type name, message boxes as their text.</summary>
         public static readonly List<string> Opened = new List<string>();
 
+        private static readonly BlockingCollection<Action> Work = new BlockingCollection<Action>();
+
+        /// <summary>
+        /// One UI thread for all runs, as the program has: under Mono the forms' context posts
+        /// (a background worker's end) through one control, made on the first thread that asks.
+        /// </summary>
+        static Ui()
+        {
+            var thread = new Thread(() =>
+            {
+                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                foreach (var work in Work.GetConsumingEnumerable()) work();
+            }) { IsBackground = true };
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+        }
+
         public static void Run(Action action, Func<Form, bool> onOpen = null)
         {
             Exception error = null;
-            var seen = new HashSet<Form>();
-            var running = true;
-            var thread = new Thread(() =>
+            var done = new ManualResetEvent(false);
+            Opened.Clear();
+            Work.Add(() =>
             {
+                var ui = Thread.CurrentThread;
+                var seen = new HashSet<Form>();
+                EventHandler idle = (sender, e) =>
+                {
+                    if (Thread.CurrentThread != ui) return;
+                    Form[] forms;
+                    try { forms = Application.OpenForms.Cast<Form>().Where(f => f.Visible && !f.InvokeRequired && seen.Add(f)).ToArray(); }
+                    catch (InvalidOperationException) { return; }
+                    foreach (var form in forms) form.BeginInvoke((MethodInvoker)(() => Answer(form, onOpen)));
+                };
+                Application.Idle += idle;
                 try { action(); }
                 catch (Exception ex) { error = ex; }
                 finally
                 {
-                    running = false;
-                    foreach (var form in Application.OpenForms.Cast<Form>().ToList()) form.Dispose();
+                    Application.Idle -= idle;
+                    foreach (var form in Application.OpenForms.Cast<Form>().Where(f => !f.InvokeRequired).ToList()) form.Dispose();
+                    // Takes what is left, such as the quit that Application.Exit sends.
+                    Application.DoEvents();
+                    done.Set();
                 }
             });
-            Opened.Clear();
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-            var until = DateTime.Now.AddSeconds(90);
-            while (!thread.Join(100))
-            {
-                if (DateTime.Now > until) throw new TimeoutException("the window did not close");
-                Form[] forms;
-                try { forms = Application.OpenForms.Cast<Form>().ToArray(); }
-                catch (InvalidOperationException) { continue; }
-                foreach (var form in forms.Where(f => f.IsHandleCreated && f.Visible && seen.Add(f)))
-                {
-                    form.BeginInvoke((MethodInvoker)(() =>
-                    {
-                        if (!running) return;
-                        Opened.Add(form.GetType().Name == "MessageBoxForm" ? (string)form.GetType().GetField("msgbox_text", Any).GetValue(form) : form.GetType().Name);
-                        if (onOpen == null || !onOpen(form)) form.DialogResult = DialogResult.Cancel;
-                        if (!form.Modal && form.DialogResult != DialogResult.None) form.Close();
-                    }));
-                }
-            }
+            if (!done.WaitOne(TimeSpan.FromSeconds(90))) throw new TimeoutException("the window did not close; opened: " + string.Join(" | ", Opened));
             if (error != null) ExceptionDispatchInfo.Capture(error is TargetInvocationException ? error.InnerException : error).Throw();
+        }
+
+        private static void Answer(Form form, Func<Form, bool> onOpen)
+        {
+            if (form.IsDisposed) return;
+            Opened.Add(form.GetType().Name == "MessageBoxForm" ? (string)form.GetType().GetField("msgbox_text", Any).GetValue(form) : form.GetType().Name);
+            if (onOpen == null || !onOpen(form)) form.DialogResult = DialogResult.Cancel;
+            if (!form.Modal && form.DialogResult != DialogResult.None) form.Close();
         }
 
         public static object Call(object target, string method, params object[] args)
@@ -82,17 +102,6 @@ namespace CV4.Tests
         public static void Program(string step)
         {
             Call(typeof(FrmLogin).Assembly.GetType("CV4.Interface.Program"), step);
-        }
-
-        /// <summary>Lets the UI thread handle what it was sent (a worker's progress and end) until done.</summary>
-        public static void WaitFor(Func<bool> done)
-        {
-            var until = DateTime.Now.AddSeconds(30);
-            while (!done() && DateTime.Now < until)
-            {
-                Application.DoEvents();
-                Thread.Sleep(20);
-            }
         }
     }
 }

@@ -16,6 +16,9 @@ namespace CV4.Interface
         public static void Show(Type splashFormType)
         {
             if (_thread != null) return;
+            // Under Mono the forms' context posts through one control, made on the first thread
+            // that asks for it: that must be this thread, which lives on, not the splash's.
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             var ready = new ManualResetEvent(false);
             _thread = new Thread(() =>
             {
