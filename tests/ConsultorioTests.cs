@@ -31,8 +31,11 @@ namespace CV4.Tests
         public void Start_WithSplash_ShowsEachStep_AndStopsAtTheLicenceScreen_WhichRefusesTheKey()
         {
             CvConfigurationManager.Set(CvConfigurationKey.CvSplashHablitado, "True");
+            CvConfigurationManager.Set(CvConfigurationKey.Temas, "Black");
+            CvConfigurationManager.Set(CvConfigurationKey.LanguageShortName, "es-AR");
             CvConfigurationManager.Set(CvConfigurationKey.Z001_LicensingKey, ActivacionDataProvider.DemoKey);
             Directory.CreateDirectory(new UpdateSqlDataProvider().UpdatePath);
+            string culture = null;
             var statuses = new List<string>();
             var running = true;
             var poll = new Thread(() =>
@@ -47,7 +50,13 @@ namespace CV4.Tests
             poll.Start();
             try
             {
-                Ui.Run(() => Ui.Program("Main"), form =>
+                Ui.Run(() =>
+                {
+                    var before = Thread.CurrentThread.CurrentCulture;
+                    Ui.Program("Main");
+                    culture = Thread.CurrentThread.CurrentCulture.Name + " " + Thread.CurrentThread.CurrentUICulture.Name;
+                    Thread.CurrentThread.CurrentCulture = Thread.CurrentThread.CurrentUICulture = before;
+                }, form =>
                 {
                     if (!(form is FrmActivacion)) return false;
                     Ui.Get<TextEdit>(form, "txt_Clave").Text = "AAAAA-BBBBB";
@@ -59,8 +68,12 @@ namespace CV4.Tests
             {
                 running = false;
                 poll.Join();
+                CvConfigurationManager.Set(CvConfigurationKey.SKIN_NAME, string.Empty);
+                CvConfigurationManager.Set(CvConfigurationKey.CULTURA, string.Empty);
             }
 
+            Assert.Equal("es-AR es-AR", culture);
+            Assert.Equal("Black", DevExpress.LookAndFeel.UserLookAndFeel.Default.SkinName);
             Assert.Equal(new[] { "Cargando...", "Configurando Tema...", "Verificando connectividad...", "Inicializando sistema...",
                                  "Configurando licencia...", "Actualizando el sistema..." }, statuses);
             Assert.Equal("FrmActivacion", Ui.Opened[0]);
