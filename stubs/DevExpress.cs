@@ -45,9 +45,6 @@ namespace DevExpress.Utils
     public class AppearanceOptions
     {
         public bool UseTextOptions { get; set; }
-        public bool UseFont { get; set; }
-        public bool UseBackColor { get; set; }
-        public bool UseForeColor { get; set; }
     }
 
     public class TextOptions
@@ -60,9 +57,6 @@ namespace DevExpress.Utils
     {
         public AppearanceOptions Options { get; } = new AppearanceOptions();
         public TextOptions TextOptions { get; } = new TextOptions();
-        public Font Font { get; set; }
-        public Color BackColor { get; set; }
-        public Color ForeColor { get; set; }
     }
 }
 
@@ -82,13 +76,16 @@ namespace DevExpress.XtraEditors
 
     public class SimpleButton : Button
     {
+        private ImageLocation _imageLocation;
+
         public AppearanceObject Appearance { get; } = new AppearanceObject();
 
         public ImageLocation ImageLocation
         {
-            get { return ImageAlign == ContentAlignment.TopCenter ? ImageLocation.TopCenter : ImageLocation.Default; }
+            get { return _imageLocation; }
             set
             {
+                _imageLocation = value;
                 ImageAlign = value == ImageLocation.TopCenter ? ContentAlignment.TopCenter : ContentAlignment.MiddleLeft;
                 TextAlign = value == ImageLocation.TopCenter ? ContentAlignment.BottomCenter : ContentAlignment.MiddleCenter;
             }
@@ -121,8 +118,6 @@ namespace DevExpress.XtraEditors
         }
 
         public char PasswordChar { get { return _owner.PasswordChar; } set { _owner.PasswordChar = value; } }
-        public int MaxLength { get { return _owner.MaxLength; } set { _owner.MaxLength = value; } }
-        public bool ReadOnly { get { return _owner.ReadOnly; } set { _owner.ReadOnly = value; } }
     }
 
     /// <summary>A text box whose EditValue is its text.</summary>
@@ -185,7 +180,6 @@ namespace DevExpress.XtraEditors
         public object DataSource { get { return _dataSource; } set { _dataSource = value; _owner.Fill(); } }
         public string DisplayMember { get { return _displayMember; } set { _displayMember = value; _owner.Fill(); } }
         public string ValueMember { get { return _valueMember; } set { _valueMember = value; _owner.Fill(); } }
-        public string NullText { get; set; }
     }
 
     /// <summary>

@@ -83,7 +83,7 @@ namespace CV4.Tests
         public static object Call(object target, string method, params object[] args)
         {
             var type = target as Type ?? target.GetType();
-            var info = type.GetMethod(method, Any) ?? type.BaseType.GetMethod(method, Any);
+            var info = type.GetMethod(method, Any);
             if (args.Length == 0 && info.GetParameters().Length == 2) args = new object[] { null, EventArgs.Empty };
             return info.Invoke(target is Type ? null : target, args);
         }

@@ -19,7 +19,6 @@ namespace CV4.Interface.Consultas
     /// </summary>
     public class FrmConsultaBasica : XtraForm
     {
-        private readonly Usuario _usuario;
         private readonly Paciente _paciente;
         private Consulta _consulta;
 
@@ -34,7 +33,6 @@ namespace CV4.Interface.Consultas
 
         public FrmConsultaBasica(Usuario usuario, Paciente paciente, int consultaId)
         {
-            _usuario = usuario;
             _paciente = paciente;
             InitializeComponent();
 

@@ -15,7 +15,6 @@ namespace CV4.Interface.Pacientes
     public class FrmDeletePaciente : XtraForm
     {
         private readonly Paciente _paciente;
-        private readonly Usuario _usuario;
 
         private LabelControl lbl_Mensaje;
         private ProgressBar prg_Eliminar;
@@ -26,7 +25,6 @@ namespace CV4.Interface.Pacientes
         public FrmDeletePaciente(Paciente paciente, Usuario usuario)
         {
             _paciente = paciente;
-            _usuario = usuario;
             InitializeComponent();
             lbl_Mensaje.Text = String.Format("¿Desea eliminar el expediente {0} del paciente {1} {2}?\nEl No. de expediente será reciclado.",
                                              paciente.ExpedienteNo, paciente.Nombre, paciente.Apellido);

@@ -21,7 +21,7 @@ namespace CV4.Interface.Controls.Pacientes
             lkp_TipoDeSangre = NewLookUp("Tipo de sangre:", 8);
             lkp_Tabaquismo = NewLookUp("Tabaquismo:", 258);
             lkp_Alcoholismo = NewLookUp("Alcoholismo:", 508);
-            Controls[0].Top = 60;
+            lbl_Titulo.Top = 60;
             memo_Texto.Location = new Point(8, 80);
             memo_Texto.Height -= 52;
         }

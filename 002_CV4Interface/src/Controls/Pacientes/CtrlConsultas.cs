@@ -27,7 +27,10 @@ namespace CV4.Interface.Controls.Pacientes
         /// <summary>
         /// The visits are saved in their own window, so this tab holds no unsaved changes.
         /// </summary>
-        public bool GlobalModifiedData { get; private set; }
+        public bool GlobalModifiedData
+        {
+            get { return false; }
+        }
 
         public void CtrlConsultasInit(Usuario usuario, Paciente paciente)
         {

@@ -14,7 +14,7 @@ namespace CV4.Interface.Controls.Pacientes
         protected Paciente Paciente;
         protected bool Loading;
         protected MemoEdit memo_Texto;
-        private LabelControl lbl_Titulo;
+        protected LabelControl lbl_Titulo;
 
         public CtrlHistoriaBasica(string titulo)
         {
